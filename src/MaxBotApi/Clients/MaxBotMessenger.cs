@@ -57,7 +57,7 @@ namespace MaxBotApi.Clients
                     content.Link = new MaxBotApi.Models.NewMessageLink()
                     {
                         Type = (body as MaxBotApi.Models.Message).Link.Type,
-                        Mid = (body as MaxBotApi.Models.Message).Link.Type
+                        Mid = (body as MaxBotApi.Models.Message).Link.Message.Mid
                     };
                 }
                 else if (body is MaxBotApi.Models.NewMessageBody)
@@ -567,8 +567,7 @@ namespace MaxBotApi.Clients
         {
             try
             {
-                // Blank userId fails with the chatId message because no custom message is passed.
-                var id = GetCorrectLongParametr(userId);
+                var id = GetCorrectLongParametr(userId, "The User Id cannot be empty");
                 var result = (this as MaxBotApi.Interfaces.IMaxBotClient).SendMessageToUser(id, body);
                 return new InvokeResult(result);
             }
