@@ -382,8 +382,8 @@ public static class MaxApiStub
                 IEnumerable<JsonObject> found;
                 if (message_ids != null)
                     found = s.Messages.Where(m => message_ids.Split(',').Contains((string)m["body"]["mid"]));
-                else if (chat_id != null)
-                    found = s.Messages.Where(m => ChatOf(m) == BotChat(chat_id.Value).Id
+                else if (chat_id != null && BotChat(chat_id.Value) is var c)
+                    found = s.Messages.Where(m => ChatOf(m) == c.Id
                         && (from == null || (long)m["timestamp"] >= from) && (to == null || (long)m["timestamp"] <= to));
                 else
                     throw BadRequest("chat_id or message_ids is required");
