@@ -75,10 +75,12 @@ namespace MaxBotApi.Clients
         Uri Url(string path) => new Uri(BaseUrl.TrimEnd('/') + path);
 
         /// <summary>
-        /// Runs the request off the caller's thread, so a host with a UI context does not deadlock.
+        /// Runs the request off the caller's thread and waits, so a host with a UI context does not deadlock.
         /// </summary>
+        static T Wait<T>(Func<Task<T>> request) => Task.Run(request).GetAwaiter().GetResult();
+
         T Send<T>(HttpMethod method, Uri url, object? body = null, HttpClient? client = null) =>
-            Task.Run(() => SendAsync<T>(method, url, body, client ?? (_client ??= CreateClient(_timeout)))).GetAwaiter().GetResult();
+            Wait(() => SendAsync<T>(method, url, body, client ?? (_client ??= CreateClient(_timeout))));
 
         static async Task<T> SendAsync<T>(HttpMethod method, Uri url, object? body, HttpClient client)
         {
@@ -187,7 +189,7 @@ namespace MaxBotApi.Clients
                 try
                 {
                     var content = new MultipartFormDataContent { { new ByteArrayContent(bytes), "data", Path.GetFileName(filePath) } };
-                    text = Task.Run(async () => await EnsureSuccess(await content.Redirect(upload["url"].ToString(), HttpMethod.Post))).GetAwaiter().GetResult();
+                    text = Wait(async () => await EnsureSuccess(await content.Redirect(upload["url"].ToString(), HttpMethod.Post)));
                 }
                 catch (Exception) when (attempt < maxRetries)
                 {
@@ -201,8 +203,9 @@ namespace MaxBotApi.Clients
             }
             else
             {
-                result.Token = JObject.Parse(text)["token"]?.ToString();
-                result.Photos = JsonConvert.DeserializeObject<ImageUploadResponse>(text).Photos;
+                var reply = JObject.Parse(text);
+                result.Token = reply["token"]?.ToString();
+                result.Photos = reply["photos"]?.ToObject<Dictionary<string, PhotoUploadInfo>>();
             }
             if (!result.IsSuccess())
                 throw new MaxBotApiException("The upload was not confirmed", 0, text);
@@ -299,13 +302,13 @@ namespace MaxBotApi.Clients
                     var target = path;
                     if (isFolder)
                         target = Path.Combine(path, (attachment as FileAttachment)?.Filename ?? Uri.UnescapeDataString(new Uri(url).Segments.Last()));
-                    var bytes = Task.Run(async () =>
+                    var bytes = Wait(async () =>
                     {
                         var answer = await client.Redirect(url, HttpMethod.Get);
                         if (!answer.IsSuccessStatusCode)
                             await EnsureSuccess(answer);
                         return await answer.Content.ReadAsByteArrayAsync();
-                    }).GetAwaiter().GetResult();
+                    });
                     File.WriteAllBytes(target, bytes);
                     paths.Add(target);
                     if (!isFolder)
