@@ -28,27 +28,27 @@ namespace MaxBotApi.Models
         /// <summary>
         /// Текст сообщения
         /// </summary>
-        public string Text => Updates.Count > 0 ? Updates[0].Message.Body.Text : "";
+        public string Text => Updates.Count > 0 ? Updates[0]?.Message.Body.Text : "";
 
         /// <summary>
         /// Есть ли вложения
         /// </summary>
-        public bool IsFile => Updates.Count > 0 && Updates[0].Message.Body.Attachments?.Any() == true;
+        public bool IsFile => Updates.Count > 0 && Updates[0]?.Message.Body.Attachments?.Any() == true;
 
         ///<summary>
         ///Список вложений
         ///</summary>
-        public List<Attachment> Attachments => Updates.Count > 0 ? Updates[0].Message.Body.Attachments : null;
+        public List<Attachment> Attachments => Updates.Count > 0 ? Updates[0]?.Message.Body.Attachments : null;
 
         /// <summary>
         /// ID чата
         /// </summary>
-        public string ChatId => Updates.Count > 0 ? Updates[0].Message.Recipient.ChatId.ToString() : "";
+        public string ChatId => Updates.Count > 0 ? Updates[0]?.Message.Recipient.ChatId.ToString() : "";
         
         /// <summary>
         /// ID юзера
         /// </summary>
-        public string UserId => Updates.Count > 0 ? Updates[0].Message.Recipient.UserId.ToString() : "";
+        public string UserId => Updates.Count > 0 ? Updates[0]?.Message.Recipient.UserId.ToString() : "";
 
         /// <summary>
         /// Username или имя отправителя
@@ -61,7 +61,7 @@ namespace MaxBotApi.Models
                 // An empty list gives "", but a null Updates throws, as do the other helpers.
                 if (Updates.Count == 0) return "";
                 // A null Message or Sender is not guarded and throws NullReferenceException.
-                if (!string.IsNullOrEmpty(Updates[0].Message.Sender.Username))
+                if (!string.IsNullOrEmpty(Updates[0]?.Message.Sender.Username))
                     return Updates[0].Message.Sender.Username;
                 // Names joined and trimmed, e.g. "Ann" and null give "Ann".
                 return (FromFirstName + " " + FromLastName).Trim();
@@ -71,16 +71,16 @@ namespace MaxBotApi.Models
         /// <summary>
         /// user_id отправителя
         /// </summary>
-        public string FromId => Updates.Count > 0 ? Updates[0].Message.Sender.Id.ToString() : "";
+        public string FromId => Updates.Count > 0 ? Updates[0]?.Message.Sender.Id.ToString() : "";
 
         /// <summary>
         /// Фамилия
         /// </summary>
-        public string FromLastName => Updates.Count > 0 ? Updates[0].Message.Sender.LastName : "";
+        public string FromLastName => Updates.Count > 0 ? Updates[0]?.Message.Sender.LastName : "";
 
         /// <summary>
         /// Имя
         /// </summary>
-        public string FromFirstName => Updates.Count > 0 ? Updates[0].Message.Sender.FirstName : "";
+        public string FromFirstName => Updates.Count > 0 ? Updates[0]?.Message.Sender.FirstName : "";
     }
 }

@@ -74,7 +74,7 @@ namespace MaxBotApi.Models
             if (FileType == UploadFileType.Video || FileType == UploadFileType.Audio)
                 return XmlUploadConfirmed == true || !string.IsNullOrEmpty(Token);
             if (FileType == UploadFileType.Image)
-                return Photos != null && Photos.Count > 0;
+                return (Photos != null && Photos.Count > 0) || !string.IsNullOrEmpty(Token);
             // Either a file id or a token is enough.
             if (FileType == UploadFileType.File)
                 return FileId.HasValue || !string.IsNullOrEmpty(Token);

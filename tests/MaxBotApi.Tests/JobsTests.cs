@@ -222,6 +222,8 @@ namespace MaxBotApi.Tests
             Assert.Equal(("from builder", "s2"), (Read().Body.Text, ((StickerAttachment)Read().Body.Attachments.Single()).Payload.Code));
             Ok<ResponseBase>(bot.MaxEditMessage(mid, null, reply));
             Assert.Equal(("reply", first), (Read().Body.Text, Read().Link.Message.Mid));
+            Ok<ResponseBase>(bot.MaxEditMessage(mid, null, Ok<MessageOneResponse>(bot.MaxSendMessageToChat("1001", new NewMessageBody("plain"))).Messages));
+            Assert.Equal("plain", Read().Body.Text);
             Fails(bot.MaxEditMessage(mid, "x", 42), "Unknow type of body");
         }
 

@@ -72,11 +72,13 @@ namespace MaxBotApi.Tests
             Assert.Equal(("c1", 3L), (((Update)updates[2]).Callback.CallbackId, ((Update)updates[2]).Callback.User.Id));
             Assert.Equal(("m1", 4L), (((MessageRemovedUpdate)updates[3]).MessageId, ((MessageRemovedUpdate)updates[3]).ChatId));
             Assert.Equal(("deep", "T"), (((BotStatusUpdate)updates[6]).Payload, ((ChatTitleUpdate)updates[7]).Title));
+            var unknownFirst = JsonConvert.DeserializeObject<UpdatesResponse>(@"{""updates"":[{""update_type"":""message_chat_created""}]}")!;
+            Assert.Equal(((string?)null, false, ""), (unknownFirst.Text, unknownFirst.IsFile, unknownFirst.From));
         }
 
         [Theory]
         [InlineData(UploadFileType.Image, "{\"photos\":{\"p1\":{\"token\":\"img\"}}}", null, true, "img")]
-        [InlineData(UploadFileType.Image, "{\"token\":\"img\"}", null, false, "img")]
+        [InlineData(UploadFileType.Image, "{\"token\":\"img\"}", null, true, "img")]
         [InlineData(UploadFileType.File, "{\"token\":\"doc\"}", null, true, "doc")]
         [InlineData(UploadFileType.Video, null, true, true, "pre")]
         [InlineData(UploadFileType.Audio, null, false, false, "pre")]
@@ -114,7 +116,7 @@ namespace MaxBotApi.Tests
         public void AddQueryBuildsTheQueryString()
         {
             var url = new Uri("https://h/updates").AddQuery("limit", "5").AddQuery("types", "message_created,message_callback");
-            Assert.Equal("https://h/updates/?limit=5&types=message_created%2Cmessage_callback", url.ToString());
+            Assert.Equal("https://h/updates?limit=5&types=message_created%2Cmessage_callback", url.ToString());
             Assert.Equal("https://h/?q=a%20b", new Uri("https://h/").AddQuery("q", "a b").AbsoluteUri);
         }
     }

@@ -54,11 +54,12 @@ namespace MaxBotApi.Clients
                     // attachment list is shared, not copied, so later changes to it show in both.
                     content.Text = (body as MaxBotApi.Models.Message).Body.Text;
                     content.Attachments = (body as MaxBotApi.Models.Message).Body.Attachments;
-                    content.Link = new MaxBotApi.Models.NewMessageLink()
-                    {
-                        Type = (body as MaxBotApi.Models.Message).Link.Type,
-                        Mid = (body as MaxBotApi.Models.Message).Link.Message.Mid
-                    };
+                    if ((body as MaxBotApi.Models.Message).Link != null)
+                        content.Link = new MaxBotApi.Models.NewMessageLink()
+                        {
+                            Type = (body as MaxBotApi.Models.Message).Link.Type,
+                            Mid = (body as MaxBotApi.Models.Message).Link.Message.Mid
+                        };
                 }
                 else if (body is MaxBotApi.Models.NewMessageBody)
                 {
@@ -66,8 +67,6 @@ namespace MaxBotApi.Clients
                 }
                 else if (body is MaxMessage.MessageBuilder)
                 {
-                    // Build(true) adds the keyboard attachment on every call, so passing the same
-                    // builder twice adds the keyboard twice.
                     content = (body as MaxMessage.MessageBuilder).Build(true);
                 }
                 else
@@ -915,7 +914,7 @@ namespace MaxBotApi.Clients
                 {
                     if (isRealBuil)
                     {
-                        if (_keyboard != null)
+                        if (_keyboard != null && !_body.Attachments.OfType<InlineKeyboardAttachment>().Any())
                         {
                             _body.Attachments.Add(new InlineKeyboardAttachment
                             {

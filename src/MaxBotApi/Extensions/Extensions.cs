@@ -16,6 +16,8 @@ namespace MaxBotApi.Extensions
     /// </summary>
     internal static class RedirectSendAsync
     {
+        static readonly HttpClient s_client = new HttpClient();
+
         public static async Task<HttpResponseMessage> Redirect(this HttpClient client, string url, HttpMethod method)
         {
             HttpRequestMessage request = new HttpRequestMessage(method, url);
@@ -26,9 +28,9 @@ namespace MaxBotApi.Extensions
         {
             HttpRequestMessage request = new HttpRequestMessage(method, url);
             request.Content = client;
-            // This overload sends through a new HttpClient created for the call rather than one
+            // This overload sends through one HttpClient shared by all calls rather than one
             // held by the caller.
-            var response = await new HttpClient().SendAsync(request);
+            var response = await s_client.SendAsync(request);
             return response;
         }
     }
@@ -48,13 +50,6 @@ namespace MaxBotApi.Extensions
             if (url.Query == string.Empty)
             {
                 url.GetComponents(UriComponents.PathAndQuery, UriFormat.UriEscaped);
-                // When there is no query yet, a '/' is added before '?' unless the URL already
-                // ends with one.
-                if (builder[builder.Length - 1] != '/')
-                {
-                    startIndex += 1;
-                    builder.Append('/');
-                }
                 builder.Append("?");
                 startIndex += 1;
             }
