@@ -87,6 +87,7 @@ public static class MaxApiStub
         Chat BotChat(long id) => FindChat(id) is var c && c.Members.Contains(s.BotId) ? c : throw new StubError(403, "chat.denied", $"The bot is not a member of chat {id}");
         JsonObject FindMessage(string mid) => s.Messages.FirstOrDefault(m => (string)m["body"]["mid"] == mid) ?? throw new StubError(404, "not.found", $"Message {mid} not found");
         long ChatOf(JsonObject message) => (long)message["recipient"]["chat_id"];
+        string InChat(Chat c, string mid) => ChatOf(FindMessage(mid)) == c.Id ? mid : throw BadRequest($"Message {mid} is not in chat {c.Id}");
         long Now() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
         JsonObject ChatJson(Chat c) => new()
@@ -220,7 +221,7 @@ public static class MaxApiStub
                 if (body["title"] is JsonNode title)
                     c.Title = ((string)title).Length is > 0 and <= 200 ? (string)title : throw BadRequest("title must be 1 to 200 characters");
                 if (body["pin"] is JsonNode pin)
-                    c.PinnedMid = ChatOf(FindMessage((string)pin)) == c.Id ? (string)pin : throw BadRequest($"Message {pin} is not in chat {c.Id}");
+                    c.PinnedMid = InChat(c, (string)pin);
                 return ChatJson(c);
             }
         });
@@ -260,8 +261,7 @@ public static class MaxApiStub
             lock (s)
             {
                 var c = BotChat(chatId);
-                var mid = (string)body["message_id"];
-                c.PinnedMid = ChatOf(FindMessage(mid)) == c.Id ? mid : throw BadRequest($"Message {mid} is not in chat {c.Id}");
+                c.PinnedMid = InChat(c, (string)body["message_id"]);
                 return Ok();
             }
         });
@@ -380,8 +380,8 @@ public static class MaxApiStub
             {
                 var n = Range(count, 50, 1, 100, "count");
                 IEnumerable<JsonObject> found;
-                if (message_ids != null)
-                    found = s.Messages.Where(m => message_ids.Split(',').Contains((string)m["body"]["mid"]));
+                if (message_ids?.Split(',') is string[] mids)
+                    found = s.Messages.Where(m => mids.Contains((string)m["body"]["mid"]));
                 else if (chat_id != null && BotChat(chat_id.Value) is var c)
                     found = s.Messages.Where(m => ChatOf(m) == c.Id
                         && (from == null || (long)m["timestamp"] >= from) && (to == null || (long)m["timestamp"] <= to));
