@@ -79,7 +79,7 @@ namespace MaxBotApi
 
                                     // One surrounding pair of double quotes is removed: "\"abc\""
                                     // becomes "abc".
-                                    if ((val.StartsWith("\"") && val.EndsWith("\"")))
+                                    if (val.StartsWith("\"") && val.EndsWith("\""))
                                         val = val.Substring(1, val.Length - 2);
 
                                     if (dictionary.ContainsKey(name))
@@ -153,7 +153,7 @@ namespace MaxBotApi
                 }
             }
 
-            public int GetInteger(string section, string key, int defaultValue = 0, int minValue = -2147483648, int maxValue = 2147483647)
+            public int GetInteger(string section, string key, int defaultValue = 0, int minValue = int.MinValue, int maxValue = int.MaxValue)
             {
                 string value;
 
@@ -228,13 +228,13 @@ namespace MaxBotApi
                 Result.Add(value);
 
                 // Walks ~2, ~3, ... and stops at the first missing suffix.
-                var ii = 1;
+                var index = 1;
 
                 while (true)
                 {
-                    var Name = string.Format("{0}~{1}", name, ++ii);
+                    var nextName = string.Format("{0}~{1}", name, ++index);
 
-                    if (!dictionary.TryGetValue(Name, out value))
+                    if (!dictionary.TryGetValue(nextName, out value))
                     {
                         break;
                     }
@@ -378,7 +378,7 @@ namespace MaxBotApi
                 if (SystemProxy == true)
                 {
                     var Proxy = WebRequest.DefaultWebProxy.GetProxy(Uri);
-                    if (address.ToString().TrimEnd('/') != Proxy.ToString().TrimEnd('/'))
+                    if (address.TrimEnd('/') != Proxy.ToString().TrimEnd('/'))
                     {
                         Result = new ProxyItem();
                         Result.IsHTTP = true;
