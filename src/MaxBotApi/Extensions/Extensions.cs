@@ -24,10 +24,10 @@ namespace MaxBotApi.Extensions
             HttpResponseMessage response = await client.SendAsync(request);
             return response;
         }
-        public static async Task<HttpResponseMessage> Redirect(this HttpContent client, string url, HttpMethod method)
+        public static async Task<HttpResponseMessage> Redirect(this HttpContent content, string url, HttpMethod method)
         {
             HttpRequestMessage request = new HttpRequestMessage(method, url);
-            request.Content = client;
+            request.Content = content;
             // This overload sends through one HttpClient shared by all calls rather than one
             // held by the caller.
             var response = await s_client.SendAsync(request);
@@ -45,20 +45,16 @@ namespace MaxBotApi.Extensions
             var encodedValue = Uri.EscapeDataString(value);
 
             var builder = new StringBuilder(url.AbsoluteUri);
-            var startIndex = builder.Length;
 
             if (url.Query == string.Empty)
             {
-                url.GetComponents(UriComponents.PathAndQuery, UriFormat.UriEscaped);
                 builder.Append("?");
-                startIndex += 1;
             }
 
             // A query longer than the bare "?" already has pairs, so '&' separates the new one.
             if (url.Query.Length > 1)
             {
                 builder.Append('&');
-                startIndex++;
             }
 
             builder.Append(encodedName);
