@@ -52,10 +52,6 @@ namespace MaxBotApi.Models
                     return null;
             }
 
-            // Never true, since every branch either assigns or returns.
-            if (btn == null)
-                return null;
-
             // Populate avoids recursing into this converter, as Deserialize on InlineButton would.
             serializer.Populate(jObject.CreateReader(), btn);
             return btn;
