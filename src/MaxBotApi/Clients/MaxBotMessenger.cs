@@ -23,16 +23,16 @@ namespace MaxBotApi.Clients
         /// non-numeric or out-of-range text throws from long.Parse. Callers rely on the surrounding
         /// catch to turn either into an error result.
         /// </summary>
-        long GetCorrectLongParametr(string chkChatId, string except = "The chatId cannot be empty")
+        long GetCorrectLongParametr(string value, string errorMessage = "The chatId cannot be empty")
         {
             long result = 0;
-            if (!string.IsNullOrWhiteSpace(chkChatId))
+            if (!string.IsNullOrWhiteSpace(value))
             {
-                result = long.Parse(chkChatId);
+                result = long.Parse(value);
             }
             else
             {
-                throw new Exception(except);
+                throw new Exception(errorMessage);
             }
             return result;
         }
@@ -47,27 +47,27 @@ namespace MaxBotApi.Clients
             MaxBotApi.Models.NewMessageBody content = null;
             if (body != null)
             {
-                if (body is MaxBotApi.Models.Message)
+                if (body is MaxBotApi.Models.Message message)
                 {
                     content = new MaxBotApi.Models.NewMessageBody();
                     // Text and attachments are taken from the received message's body; the
                     // attachment list is shared, not copied, so later changes to it show in both.
-                    content.Text = (body as MaxBotApi.Models.Message).Body.Text;
-                    content.Attachments = (body as MaxBotApi.Models.Message).Body.Attachments;
-                    if ((body as MaxBotApi.Models.Message).Link != null)
+                    content.Text = message.Body.Text;
+                    content.Attachments = message.Body.Attachments;
+                    if (message.Link != null)
                         content.Link = new MaxBotApi.Models.NewMessageLink()
                         {
-                            Type = (body as MaxBotApi.Models.Message).Link.Type,
-                            Mid = (body as MaxBotApi.Models.Message).Link.Message.Mid
+                            Type = message.Link.Type,
+                            Mid = message.Link.Message.Mid
                         };
                 }
-                else if (body is MaxBotApi.Models.NewMessageBody)
+                else if (body is MaxBotApi.Models.NewMessageBody newMessageBody)
                 {
-                    content = body as MaxBotApi.Models.NewMessageBody;
+                    content = newMessageBody;
                 }
-                else if (body is MaxMessage.MessageBuilder)
+                else if (body is MaxMessage.MessageBuilder builder)
                 {
-                    content = (body as MaxMessage.MessageBuilder).Build(true);
+                    content = builder.Build(true);
                 }
                 else
                 {
