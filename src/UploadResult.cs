@@ -5,7 +5,7 @@ namespace MaxBotApi.Models
 {
     /// <summary>
     /// Усреднённый результат загрузки изображения / видео / аудио / файла.
-    /// Из него в <c>MessageRequest.Attachments</c> подставляется <c>AttachmentRequest</c>.
+    /// Из него в <c>NewMessageBody.Attachments</c> подставляется <c>Attachment</c>.
     /// </summary>
     public class UploadResult
     {
